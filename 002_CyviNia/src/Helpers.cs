@@ -1,0 +1,334 @@
+using System;
+
+namespace CyviNia
+{
+    public static class Helpers
+    {
+        #region convert functions
+
+        /// <summary>
+        /// Returns 0.0 for null, empty, non-numeric or unconvertible text, so a real zero cannot be
+        /// told from bad input.
+        /// </summary>
+        public static double GetValidDouble(string s)
+        {
+            try
+            {
+                if (s != string.Empty && IsNumeric(s))
+                {
+                    return Convert.ToDouble(s);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return 0.0;
+        }
+       
+        /// <summary>
+        /// Despite the name the result is an int; plain integers outside the Int16 range make
+        /// Convert.ToInt16 throw and return 0.
+        /// </summary>
+        public static int GetValidInt16(string s)
+        {
+            try
+            {
+                if (s != string.Empty && s != null && IsNumeric(s))
+                {
+                    // Fractional input is truncated toward zero: "3.9" gives 3 and "-3.9" gives
+                    // -3.
+                    if (!s.Contains(".") && !s.Contains(",")) 
+                        return Convert.ToInt16(s);
+                    else if (s.Contains(".")) 
+                        return (int)Convert.ToDouble(s);
+                    else if (s.Contains(","))
+                        return (int)(Convert.ToDouble(s.Replace(",", ".")));
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return 0;
+        }
+
+        
+        /// <summary>
+        /// Unlike GetValidInt16 there is no try block, so an overflowing value makes
+        /// Convert.ToInt32 throw to the caller.
+        /// </summary>
+        public static int GetValidInt32(string s)
+        {
+            if (s != string.Empty && s != null && IsNumeric(s))
+            {
+                if (!s.Contains(".") && !s.Contains(","))
+                    return Convert.ToInt32(s);
+                else if (s.Contains("."))
+                    return (int)Convert.ToDouble(s);
+                else if (s.Contains(","))
+                    return (int)(Convert.ToDouble(s.Replace(",", ".")));
+            }
+            return 0;
+        }
+
+              
+        /// <summary>
+        /// Determines whether the string passed in is a valid number or not.  Works for comma or decimal separators and all numeric types.
+        /// </summary>
+        /// <param name="Expression">the potential numeric value</param>
+        /// <returns>true or false</returns>
+        public static bool IsNumeric(object Expression)
+        {
+            // Variable to collect the Return value.
+            bool isNum;
+
+            if (Expression == null || Expression is DateTime)
+                return false;
+
+            // Boolean counts as numeric here, while DateTime is rejected above.
+            if (Expression is Int16 || Expression is Int32 || Expression is Int64 || Expression is Decimal || Expression is Single || Expression is Double || Expression is Boolean)
+                return true;
+            try
+            {
+                // Parsing uses the current culture, so which separator is accepted depends on the
+                // machine settings.
+                if (Expression is string)
+                    Double.Parse(Expression as string);
+                else
+                    Double.Parse(Expression.ToString());
+                isNum = true;
+            }
+            catch { isNum = false; }// just dismiss errors but return false
+            return isNum;
+        }
+
+
+        #endregion
+
+        #region string functions
+        /// <summary>
+        /// Returns the last length characters, or the whole string when it is shorter; a null str
+        /// throws.
+        /// </summary>
+        public static string Right(this string str, int length)
+        {
+            if (str.Length < length)
+                return str.Substring(0, str.Length);
+            else
+                return str.Substring(str.Length - length, length);
+        }
+        /// <summary>
+        /// Returns the first length characters, or the whole string when it is shorter; a null str
+        /// throws.
+        /// </summary>
+        public static string Left(this string str, int length)
+        {
+            if (str.Length < length)
+                return str.Substring(0, str.Length);
+            else
+                return str.Substring(0, length);
+        }
+        #endregion
+
+        #region math functions
+        /// <summary>
+        /// Formats a length as feet, inches and the nearest sixteenth; val is in feet when isFeet
+        /// is true, otherwise inches. Example: 14.5 inches with ticks gives "1'-2 1/2 \"". Any
+        /// exception returns "BAD".
+        /// </summary>
+        public static string ToNearestSixteenth(double val, bool useTicks, bool isFeet)
+        {
+            try
+            {
+                double xsd;
+                int wpxdia;
+                int inxsd;
+                string ostring = string.Empty;
+                string xfrac = string.Empty;
+                if (!isFeet) val /= 12.0;
+                wpxdia = (int)Math.Truncate(val);//feet
+                inxsd = (int)Math.Truncate(12 * (val - wpxdia));// inches
+                // The leftover fraction of an inch, from 0 up to below 1; each band below is
+                // centred on a sixteenth, 0.03125 being half of 1/16.
+                xsd = (12 * (val - wpxdia)) - inxsd;//16ths
+                #region
+                if (xsd < 0.03125)
+                    xfrac = "";
+                else if (xsd < 0.09375)
+                    xfrac = "1/16";
+                else if (xsd < 0.15625)
+                    xfrac = "1/8";
+                else if (xsd < 0.21875)
+                    xfrac = "3/16";
+                else if (xsd < 0.28125)
+                    xfrac = "1/4";
+                else if (xsd < 0.34375)
+                    xfrac = "5/16";
+                else if (xsd < 0.40625)
+                    xfrac = "3/8";
+                else if (xsd < 0.46875)
+                    xfrac = "7/16";
+                else if (xsd < 0.53125)
+                    xfrac = "1/2";
+                else if (xsd < 0.59375)
+                    xfrac = "9/16";
+                else if (xsd < 0.65625)
+                    xfrac = "5/8";
+                else if (xsd < 0.71875)
+                    xfrac = "11/16";
+                else if (xsd < 0.78125)
+                    xfrac = "3/4";
+                else if (xsd < 0.84375)
+                    xfrac = "13/16";
+                else if (xsd < 0.90625)
+                    xfrac = "7/8";
+                else if (xsd < 0.96875)
+                    xfrac = "15/16";
+                else
+                {
+                    xfrac = "";
+                    // A remainder of 31/32 or more rounds up to the next whole inch; this can
+                    // yield 12 inches, which is not carried into feet.
+                    inxsd += 1;
+                }
+                #endregion
+                if (wpxdia == 0 && inxsd == 0 && string.IsNullOrEmpty(xfrac)) return "0\"";
+                // For negative values Truncate gives negative feet and inches, so their ToString
+                // already carries a minus and this adds a second.
+                if (val < 0.0)
+                    ostring = ostring + "-";
+                if (wpxdia != 0)
+                {
+                    ostring = ostring + wpxdia.ToString("D");
+                    if (useTicks) ostring += "'";
+                }
+                if (wpxdia != 0)
+                    ostring = ostring + "-";
+                if (inxsd == 0)
+                    ostring = ostring + "0";
+                else
+                    ostring = ostring + inxsd.ToString("D");
+                if (!string.IsNullOrEmpty(xfrac))
+                {
+                    if (wpxdia != 0 || inxsd != 0)
+                        ostring = ostring + " ";
+                    // A trailing space follows every fraction, so callers see "2 1/2 " rather than
+                    // "2 1/2".
+                    ostring = ostring + xfrac + " "; //done this way so a null is not returned if we build a string from emtpy strings
+                }
+                if (useTicks && !string.IsNullOrEmpty(xfrac))
+                    ostring = ostring + "\"";
+                return ostring;
+            }
+            catch (Exception)
+            {
+                return "BAD";
+            }
+
+        }
+
+        public static bool IsEven(int value)
+        {
+            return value % 2 == 0;
+        }
+
+        public static bool TanAngleIsInfinity(double rad)
+        {
+
+            try
+            {
+                double tanbank = Math.Tan(rad);
+                // These listed magnitudes of Math.Tan near odd multiples of pi/2 are treated as
+                // infinite, as well as a true infinity.
+                if (Math.Abs(Math.Abs(tanbank) - 16331778728383840) < 10000) return true;
+                if (Math.Abs(Math.Abs(tanbank) - 5443926242796200) < 10000) return true;
+                if (Math.Abs(Math.Abs(tanbank) - 3266355745676770) < 10000) return true;
+                if (Math.Abs(Math.Abs(tanbank) - 2333111246911980) < 10000) return true;
+                if (Math.Abs(Math.Abs(tanbank) - 1814642080931540) < 10000) return true;
+                if (Math.Abs(Math.Abs(tanbank) - 408181536177674) < 10000) return true;
+                if (Double.IsInfinity(tanbank)) return true;
+            }
+            catch (Exception)
+            {
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Combines degree, minute and second fields into decimal degrees; blank or invalid fields
+        /// count as 0, e.g. 10, 30, 36 gives 10.51.
+        /// </summary>
+        public static double AngleFromDegMinSecTextFields(string sD, string sM, string sS)
+        {
+            try
+            {
+                double degrees = GetValidDouble(sD);
+                double minutes = GetValidDouble(sM) / 60;
+                double seconds = GetValidDouble(sS) / 3600;
+                return degrees + minutes + seconds;
+            }
+            catch (Exception)
+            {
+            }
+            return 0;
+        }
+
+        public static string DegreesFromRadianAngle(double angle)
+        {
+            // Floor rounds negative angles down, so -0.5 degrees shows as "-1".
+            return Math.Floor((angle * 180 / Math.PI)).ToString();
+        }
+
+        public static string MinutesFromRadianAngle(double angle)
+        {
+            try
+            {
+                double inDegree = angle * 180 / Math.PI;
+                double minutes = (inDegree - Math.Floor(inDegree)) * 60;
+                double wholeMinutes = Math.Floor(minutes);
+               return wholeMinutes.ToString();
+            }
+            catch (Exception)
+            {
+            }
+            return "0";
+        }
+
+        public static string SecondsFromRadianAngle(double angle)
+        {
+            try
+            {
+                double inDegree = angle * 180 / Math.PI;
+                double minutes = (inDegree - Math.Floor(inDegree)) * 60;
+                double seconds = (minutes - Math.Floor(minutes)) * 60;
+                // Rounding can give "60" seconds, which is not carried into the minutes.
+                double roundedSeconds = Math.Round(seconds);
+                return roundedSeconds.ToString();
+            }
+            catch (Exception)
+            {
+            }
+            return "0";
+        }
+
+
+        /// <summary>
+        /// Truncates to decimalPlaces digits, e.g. 2.789 with 2 places gives 2.78; negative number
+        /// or places return 0.0 instead of throwing.
+        /// </summary>
+        public static double RoundDownPositiveNumbers(double number, int decimalPlaces)
+        {
+            try
+            {
+                if (number < 0.0) throw new ArgumentException("number must be >= 0.0");
+                if (decimalPlaces < 0) throw new ArgumentException("decimalPlaces must be >= 0");
+                return (Math.Floor(number * Math.Pow(10, decimalPlaces)))
+                        / Math.Pow(10, decimalPlaces);
+            }
+            catch (Exception)
+            {
+                return 0.0;
+            }
+        }
+        #endregion
+    }
+}
