@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
 
@@ -29,6 +30,8 @@ namespace BridgeGroup
                 ex = ex.InnerException;
                 ++nestingLevel;
             }
+            Trace.WriteLine(msg.ToString());
+            Trace.Flush();
         }
     }
 }

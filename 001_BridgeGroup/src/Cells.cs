@@ -105,6 +105,7 @@ namespace BridgeGroup
                     // matches the transformed geometry.
                     cell.Redraw();
                     microstationApplication.ActiveModelReference.AddElement(cell);
+                    TagLine(cell);
                     cell.Rewrite();
                     return cell;
                 }

@@ -69,6 +69,7 @@ namespace BridgeGroup
                 // Background mode still adds the element to the model here, unlike the cell
                 // routines.
                 microstationApplication.ActiveModelReference.AddElement(line);
+                TagLineString(line);
                 line.Rewrite();
 
                 return line;

@@ -82,6 +82,7 @@ namespace BridgeGroup
                 // to the active model.
                 line.Redraw();
                 microstationApplication.ActiveModelReference.AddElement(line);
+                TagLine(line);
                 line.Rewrite();
 
                 return line;

@@ -76,8 +76,7 @@ namespace BridgeGroup
 
                         Process microstationProcess = new Process();
                         microstationProcess.EnableRaisingEvents = false;
-                        // The executable path is quoted so spaces in the install folder survive.
-                        microstationProcess.StartInfo.FileName = "\"" + path + "\"";
+                        microstationProcess.StartInfo.FileName = path;
                         if (m_OpenIcon)
                         {
                             // With openIcon set, the file argument is the derived .dgn path.

@@ -87,6 +87,7 @@ namespace BridgeGroup
                 // Rewrite follows AddElement so the element stored in the model reflects its final
                 // state.
                 microstation.ActiveModelReference.AddElement(t);
+                TagLine(t);
                 t.Rewrite();
 
                 return t;
