@@ -118,11 +118,6 @@ namespace Bentley.Interop.MicroStationDGN
             TextStyle = application.ActiveSettings.TextStyle.Copy();
         }
 
-        public string Text
-        {
-            get { return string.Join("\n", lines.ToArray()); }
-        }
-
         public TextStyle TextStyle { get; private set; }
 
         /// <summary>
