@@ -141,7 +141,7 @@ namespace Tests
             line = lineStrings.DrawLineString(points, "Nope");
             Assert.Equal("Default", line.Level.Name);
             Assert.Equal("Test.LineStrings", Tag(line));
-            Assert.Null(lineStrings.DrawLineString(points, "Dims", Temporary).DrawnMode);
+            Assert.Equal(Temporary, lineStrings.DrawLineString(points, "Dims", Temporary).DrawnMode);
             Assert.Null(lineStrings.DrawLineString(null, "Dims"));
             Assert.Equal(2, Model(app).Count);
         }
@@ -166,10 +166,10 @@ namespace Tests
             Assert.Equal(-2.0, text.Boundary.Low.X, 10);
             Assert.Equal(4.0, text.Boundary.High.Y, 10);
 
-            // Temporary text is not stored, but its underline is.
+            // Neither temporary text nor a preview stores its underline.
             DrawRoutines.DrawTextUnderline(app, "Test.Text", "AB", P(0, 0), Normal, LeftBottom, true, 1.0, 0.0, "Romans", "Dims", 1.0, 0.5, true);
-            Assert.Equal(4, Model(app).Count);
-            Assert.IsType<LineElement>(Model(app)[3]);
+            DrawRoutines.DrawTextUnderline(app, "Test.Text", "AB", P(0, 0), Temporary, LeftBottom, true, 1.0, 0.0, "Romans", "Dims", 1.0, 0.5);
+            Assert.Equal(3, Model(app).Count);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -143,6 +144,9 @@ namespace Tests
             Assert.Equal("<ComboBox selected=\"2\"><Item displaytext=\"A\" value=\"1\"/><Item displaytext=\"B\" value=\"2\"/></ComboBox>",
                 XmlHelpers.GetComboBoxXml(root.DocumentElement, "id", "Name"));
             Assert.Throws<NullReferenceException>(() => XmlHelpers.GetComboBoxXml(Load("<Items/>").DocumentElement, "id", "Name"));
+            root = Load("<Items selected=\"1\"><Item id=\"1&amp;2\"><Name>Pier \"A\" &lt;1&gt;</Name></Item></Items>");
+            Assert.Equal("Pier \"A\" <1>", Load(XmlHelpers.GetComboBoxXml(root.DocumentElement, "id", "Name"))
+                .SelectSingleNode("/ComboBox/Item[@value='1&2']/@displaytext").Value);
             Assert.Equal("a &lt;b&gt; &amp; c", XmlHelpers.CleanXml("a <b> & c"));
         }
 
@@ -200,6 +204,16 @@ namespace Tests
             Assert.Equal("", XmlHelpers.GetAttributeValue(doc.DocumentElement, "Span", "none"));
             Assert.Equal(12.5, XmlHelpers.GetAttributeValueAsDouble(doc, "/Root/Span", "length", 1.0));
             Assert.Equal(1.0, XmlHelpers.GetAttributeValueAsDouble(doc, "/Root/Span", "bad", 1.0));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(12.5, XmlHelpers.GetAttributeValueAsDouble(doc, "/Root/Span", "length", 1.0));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.True(XmlHelpers.GetAttributeBoolValue(span, "fixed", false));
             Assert.True(XmlHelpers.GetAttributeBoolValue(span, "none", true));
 
@@ -254,6 +268,12 @@ namespace Tests
             DGVHelpers.PositionRowAtCurrentIndex(dgv);
             Assert.Equal("CAB@0", Order(dgv));
             DGVHelpers.MoveRowUp(null);
+
+            // The last data row stays above the grid's new-row placeholder.
+            dgv.AllowUserToAddRows = true;
+            dgv.CurrentCell = dgv.Rows[2].Cells[0];
+            DGVHelpers.MoveRowDown(dgv);
+            Assert.Equal("CAB@2", Order(dgv));
         }
 
         [Fact]

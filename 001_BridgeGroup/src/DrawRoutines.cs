@@ -82,15 +82,16 @@ namespace BridgeGroup
                 LineElement line = oMSApp.CreateLineElement1(null, points.ToArray());
                 // Temporary lines are created but not displayed or stored.
                 if (isTemporary == true) { return line; }
+                // An unknown level name is ignored, and the line keeps the active level. The level
+                // is set before the line is displayed, so its graphics use that level.
+                try
+                {
+                    line.Level = oMSApp.ActiveDesignFile.Levels[levelName];
+                }
+                catch { }
                 line.Redraw(drawmode);
                 if (drawmode == MsdDrawingMode.msdDrawingModeNormal)
                 {
-                    // An unknown level name is ignored, and the line keeps the active level.
-                    try
-                    {
-                        line.Level = oMSApp.ActiveDesignFile.Levels[levelName];
-                    }
-                    catch { }
                     oMSApp.ActiveModelReference.AddElement(line);
                     // An empty methodName skips tagging. A null methodName throws, and the method
                     // returns null.
@@ -326,11 +327,11 @@ namespace BridgeGroup
                     }
                     t.Rewrite();
                 }
-                // The underline is drawn as a normal, stored line even when the text itself is
-                // temporary. It reads the boundary after the transforms.
+                // The underline takes the text's draw mode and temporary flag, so it is stored only
+                // with stored text. It reads the boundary after the transforms.
                 if (underline == true)
                 {
-                    DrawUnderline(oMSApp, t, txtsize, gLevel, gap);
+                    DrawUnderline(oMSApp, t, txtsize, gLevel, gap, drawMode, isTemporary);
                 }
 
                 return t;
@@ -347,7 +348,10 @@ namespace BridgeGroup
         /// <param name="txtSize"></param>
         /// <param name="gLevel"></param>
         /// <param name="gap"></param>
-        private static void DrawUnderline(Application oMSApp, TextElement oText, double txtSize, string gLevel, double gap)
+        /// <param name="drawMode"></param>
+        /// <param name="isTemporary"></param>
+        private static void DrawUnderline(Application oMSApp, TextElement oText, double txtSize, string gLevel, double gap,
+            MsdDrawingMode drawMode, bool isTemporary)
         {
             try
             {
@@ -363,7 +367,7 @@ namespace BridgeGroup
                 ep.X = oText.Boundary.High.X;
                 ep.X += txtSize / 4.0;
                 // Uses a fixed tag name, so underlines are tagged separately from the text.
-                DrawRoutines.DrawLine(oMSApp, "BridgeGroup.DrawRoutines.DrawUnderline", sp, ep, MsdDrawingMode.msdDrawingModeNormal, gLevel, false);
+                DrawRoutines.DrawLine(oMSApp, "BridgeGroup.DrawRoutines.DrawUnderline", sp, ep, drawMode, gLevel, isTemporary);
             }
             catch (Exception ex) { AppCommon.LogEx(ex); }
         }

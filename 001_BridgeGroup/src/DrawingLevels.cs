@@ -19,21 +19,24 @@ namespace BridgeGroup
         {
             Level level;
 
-            // Only an exception switches to the fallback. If Find returns null without throwing,
-            // the null is passed back unchanged.
+            // Find returns null for a name it does not hold, and that switches to the fallback as
+            // an exception does.
             try
             {
                 level = microstationApplication.ActiveDesignFile.Levels.Find(levelName, null);
 
-                return level;
+                if (level != null)
+                {
+                    return level;
+                }
             }
             catch
             {
-                System.Console.WriteLine("Level [" + levelName + "] not found. Setting element to level 0.");
             }
+            System.Console.WriteLine("Level [" + levelName + "] not found. Setting element to level 0.");
 
             // Falls back to the level named "Default". If that level is missing too, this lookup
-            // can throw to the caller.
+            // returns null.
             level = microstationApplication.ActiveDesignFile.Levels.Find("Default", null);
 
             return level;

@@ -56,16 +56,15 @@ namespace BridgeGroup
                 // The points are copied into an array in list order. A null list throws and makes
                 // the method return null.
                 LineElement line = microstationApplication.CreateLineElement1(null, points.ToArray());
-                // Temporary mode returns the bare element with no level, no display and no model
-                // change.
+                // Temporary mode only displays the element, with no level and no model change.
                 if (drawMode == MsdDrawingMode.msdDrawingModeTemporary)
                 {
+                    line.Redraw(drawMode);
                     return line;
                 }
-                // The draw mode is applied before the level is set, so the displayed graphics may
-                // use the previous level.
-                line.Redraw(drawMode);
+                // The level is set before the element is displayed, so its graphics use that level.
                 line.Level = DrawingLevels.LevelFromName(microstationApplication, levelName);
+                line.Redraw(drawMode);
                 // Background mode still adds the element to the model here, unlike the cell
                 // routines.
                 microstationApplication.ActiveModelReference.AddElement(line);

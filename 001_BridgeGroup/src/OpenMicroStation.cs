@@ -90,6 +90,7 @@ namespace BridgeGroup
                         // The process is started and not waited on, so 0 means only that the
                         // launch was requested.
                         microstationProcess.Start();
+                        microstationProcess.Dispose();
                     }
                     else
                     {

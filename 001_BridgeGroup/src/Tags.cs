@@ -69,7 +69,7 @@ namespace BridgeGroup
         /// </summary>
         public TagSet GetTagSet(Application oMSApp, string s)
         {
-            TagSets oTS = oMSApp.ActiveDesignFile.TagSets;
+            TagSets oTS = null;
             TagSet tagSet = null;
             try
             {

@@ -19,8 +19,8 @@ namespace CyviNia
         * <param name="filepath">location to save the embedded resource</param> */
         public static void SaveEmbeddedResource(string embeddedResourceName, string filepath)
         {
-            // Any failure, from lookup, reading or writing, is swallowed, so a caller cannot tell
-            // a written file from a missing resource.
+            // A missing resource writes nothing; a failure to read or write one is thrown to the
+            // caller.
             try
             {
                 AssemblyHelper helper = new AssemblyHelper();
@@ -32,29 +32,35 @@ namespace CyviNia
                     // name matching in any casing wins.
                     if (assemblyResourceName.ToUpper() == embeddedResourceName.ToUpper())
                     {
-                        // retrieve the resource from the assembly 
-                        Stream FileReadStream = a.GetManifestResourceStream(assemblyResourceName);
-                        BinaryReader FileReader = new BinaryReader(FileReadStream);
-                        // FileMode.Create overwrites an existing file at filepath.
-                        FileStream FileWriteStream = new FileStream(filepath, FileMode.Create);
-                        BinaryWriter FileWriter = new BinaryWriter(FileWriteStream);
-                        // The whole resource is read in one call, so its length must fit in an
-                        // int.
-                        FileWriter.Write(FileReader.ReadBytes((int)FileReadStream.Length));
-                        FileWriter.Flush();
-                        FileWriter.Close();
-                        FileWriteStream.Close();
-                        FileReader.Close();
-                        FileReadStream.Close();
-                        // Only the first match is written; later resources with the same
-                        // upper-cased name are ignored.
-                        return;
+                        // retrieve the resource from the assembly; both streams are closed even
+                        // when a step fails.
+                        using (Stream FileReadStream = a.GetManifestResourceStream(assemblyResourceName))
+                        {
+                            BinaryReader FileReader = new BinaryReader(FileReadStream);
+                            // FileMode.Create overwrites an existing file at filepath.
+                            using (FileStream FileWriteStream = new FileStream(filepath, FileMode.Create))
+                            {
+                                BinaryWriter FileWriter = new BinaryWriter(FileWriteStream);
+                                // The whole resource is read in one call, so its length must fit
+                                // in an int.
+                                FileWriter.Write(FileReader.ReadBytes((int)FileReadStream.Length));
+                                FileWriter.Flush();
+                                FileWriter.Close();
+                                FileWriteStream.Close();
+                                FileReader.Close();
+                                FileReadStream.Close();
+                                // Only the first match is written; later resources with the same
+                                // upper-cased name are ignored.
+                                return;
+                            }
+                        }
                     }
                 }
 
             }
-            catch
+            catch (Exception e)
             {
+                throw new Exception("Unable to save embedded resource: " + e.Message, e);
             }
         }
 

@@ -55,9 +55,9 @@ namespace CyviNia
                     var clonedRow = (DataGridViewRow)row_to_move.Clone();
                     int i = dgv.CurrentRow.Index;
                     dgv.Rows.RemoveAt(i);
-                    // After removal Count has shrunk by one, so i == Count means the row was last
-                    // and is reinserted at the end.
-                    int new_i = Convert.ToInt32((i == dgv.Rows.Count) ? dgv.Rows.Count : i + 1);
+                    // After removal Count has shrunk by one, so i == Count, or i being the new-row
+                    // placeholder's index, means the row was last and is reinserted where it was.
+                    int new_i = Convert.ToInt32((i == dgv.Rows.Count || i == dgv.NewRowIndex) ? i : i + 1);
 
                     for (int j = 0; j < row_to_move.Cells.Count; j++)
                     {

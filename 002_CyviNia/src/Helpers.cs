@@ -145,11 +145,12 @@ namespace CyviNia
                 string ostring = string.Empty;
                 string xfrac = string.Empty;
                 if (!isFeet) val /= 12.0;
-                wpxdia = (int)Math.Truncate(val);//feet
-                inxsd = (int)Math.Truncate(12 * (val - wpxdia));// inches
+                // The parts are taken from the magnitude; the sign is written once below.
+                wpxdia = (int)Math.Truncate(Math.Abs(val));//feet
+                inxsd = (int)Math.Truncate(12 * (Math.Abs(val) - wpxdia));// inches
                 // The leftover fraction of an inch, from 0 up to below 1; each band below is
                 // centred on a sixteenth, 0.03125 being half of 1/16.
-                xsd = (12 * (val - wpxdia)) - inxsd;//16ths
+                xsd = (12 * (Math.Abs(val) - wpxdia)) - inxsd;//16ths
                 #region
                 if (xsd < 0.03125)
                     xfrac = "";
@@ -186,14 +187,18 @@ namespace CyviNia
                 else
                 {
                     xfrac = "";
-                    // A remainder of 31/32 or more rounds up to the next whole inch; this can
-                    // yield 12 inches, which is not carried into feet.
+                    // A remainder of 31/32 or more rounds up to the next whole inch, and 12 inches
+                    // carry into the next foot.
                     inxsd += 1;
+                    if (inxsd == 12)
+                    {
+                        inxsd = 0;
+                        wpxdia += 1;
+                    }
                 }
                 #endregion
                 if (wpxdia == 0 && inxsd == 0 && string.IsNullOrEmpty(xfrac)) return "0\"";
-                // For negative values Truncate gives negative feet and inches, so their ToString
-                // already carries a minus and this adds a second.
+                // The one minus sign of a negative value.
                 if (val < 0.0)
                     ostring = ostring + "-";
                 if (wpxdia != 0)
@@ -274,8 +279,9 @@ namespace CyviNia
 
         public static string DegreesFromRadianAngle(double angle)
         {
-            // Floor rounds negative angles down, so -0.5 degrees shows as "-1".
-            return Math.Floor((angle * 180 / Math.PI)).ToString();
+            // Floor rounds negative angles down, so -0.5 degrees shows as "-1". The angle is first
+            // rounded to the whole second, so 60 rounded seconds carry into the degrees.
+            return Math.Floor(Math.Round(angle * 180 / Math.PI * 3600) / 3600).ToString();
         }
 
         public static string MinutesFromRadianAngle(double angle)
@@ -284,7 +290,8 @@ namespace CyviNia
             {
                 double inDegree = angle * 180 / Math.PI;
                 double minutes = (inDegree - Math.Floor(inDegree)) * 60;
-                double wholeMinutes = Math.Floor(minutes);
+                // Rounded to the whole second first, so 60 rounded seconds carry into the minutes.
+                double wholeMinutes = Math.Floor(Math.Round(minutes * 60) / 60) % 60;
                return wholeMinutes.ToString();
             }
             catch (Exception)
@@ -300,8 +307,8 @@ namespace CyviNia
                 double inDegree = angle * 180 / Math.PI;
                 double minutes = (inDegree - Math.Floor(inDegree)) * 60;
                 double seconds = (minutes - Math.Floor(minutes)) * 60;
-                // Rounding can give "60" seconds, which is not carried into the minutes.
-                double roundedSeconds = Math.Round(seconds);
+                // Rounding up to 60 seconds gives 0, and the minutes carry the minute.
+                double roundedSeconds = Math.Round(seconds) % 60;
                 return roundedSeconds.ToString();
             }
             catch (Exception)
@@ -321,8 +328,9 @@ namespace CyviNia
             {
                 if (number < 0.0) throw new ArgumentException("number must be >= 0.0");
                 if (decimalPlaces < 0) throw new ArgumentException("decimalPlaces must be >= 0");
-                return (Math.Floor(number * Math.Pow(10, decimalPlaces)))
-                        / Math.Pow(10, decimalPlaces);
+                // Decimal keeps 2.3 * 100 at 230, where binary floating point gives just below.
+                return (double)((Math.Floor((decimal)number * (decimal)Math.Pow(10, decimalPlaces)))
+                        / (decimal)Math.Pow(10, decimalPlaces));
             }
             catch (Exception)
             {

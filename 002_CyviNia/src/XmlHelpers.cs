@@ -1,6 +1,8 @@
 namespace CyviNia
 {
     using System;
+    using System.Globalization;
+    using System.Security;
     using System.Windows.Forms;
     using System.Xml;
     using System.Xml.Serialization;
@@ -243,16 +245,16 @@ namespace CyviNia
         public static string GetComboBoxXml(XmlNode parentNode, string attrName, string nodeName)
         {
             string xmlstr = "";
-            // The parent must have a "selected" attribute and every child an element nodeName and
-            // attribute attrName, or a NullReferenceException escapes.
-            xmlstr = "<ComboBox selected=\"" + parentNode.Attributes["selected"].Value + "\">";
-            foreach (XmlNode node in parentNode)
+            // The parent must have a "selected" attribute and every element child an element
+            // nodeName and attribute attrName, or a NullReferenceException escapes.
+            xmlstr = "<ComboBox selected=\"" + SecurityElement.Escape(parentNode.Attributes["selected"].Value) + "\">";
+            // Only element children are items; comments and text among them are skipped.
+            foreach (XmlNode node in parentNode.SelectNodes("*"))
             {
-                // Values are joined in without escaping, so a quote or & in them produces invalid
-                // XML.
+                // Values are escaped, so a quote, & or angle bracket in them stays text.
                 xmlstr = xmlstr + "<Item displaytext=\"";
-                xmlstr = xmlstr + node[nodeName].InnerText + "\" value=\"";
-                xmlstr = xmlstr + node.Attributes[attrName].InnerText + "\"/>";
+                xmlstr = xmlstr + SecurityElement.Escape(node[nodeName].InnerText) + "\" value=\"";
+                xmlstr = xmlstr + SecurityElement.Escape(node.Attributes[attrName].InnerText) + "\"/>";
             }
             xmlstr = xmlstr + "</ComboBox>";
             return xmlstr;
@@ -517,9 +519,9 @@ namespace CyviNia
             try
             {
                 string value = GetAttributeValue(doc, xpath, attribute_name);
-                // Parsed with the current culture; missing or unparsable values give
-                // default_value.
-                att_value = Double.Parse(value);
+                // Parsed with the invariant culture, as XML values are written; missing or
+                // unparsable values give default_value.
+                att_value = Double.Parse(value, CultureInfo.InvariantCulture);
             }
             catch { }
             return att_value;

@@ -54,11 +54,12 @@ namespace Bentley.Interop.MicroStationDGN
         }
 
         /// <summary>
-        /// Looks the level up by name; the stand-in's levels are not nested, so parent is not used.
+        /// Looks the level up by name and returns null, without throwing, when there is none; the
+        /// stand-in's levels are not nested, so parent is not used.
         /// </summary>
         public Level Find(string name, Level parent)
         {
-            return this[name];
+            return levels.Find(level => level.Name == name);
         }
 
         public Level Add(string name)
