@@ -139,90 +139,90 @@ namespace CyviNia
         {
             try
             {
-                double xsd;
-                int wpxdia;
-                int inxsd;
-                string ostring = string.Empty;
-                string xfrac = string.Empty;
+                double inchFraction;
+                int feet;
+                int inches;
+                string result = string.Empty;
+                string fraction = string.Empty;
                 if (!isFeet) val /= 12.0;
                 // The parts are taken from the magnitude; the sign is written once below.
-                wpxdia = (int)Math.Truncate(Math.Abs(val));//feet
-                inxsd = (int)Math.Truncate(12 * (Math.Abs(val) - wpxdia));// inches
+                feet = (int)Math.Truncate(Math.Abs(val));
+                inches = (int)Math.Truncate(12 * (Math.Abs(val) - feet));
                 // The leftover fraction of an inch, from 0 up to below 1; each band below is
                 // centred on a sixteenth, 0.03125 being half of 1/16.
-                xsd = (12 * (Math.Abs(val) - wpxdia)) - inxsd;//16ths
+                inchFraction = (12 * (Math.Abs(val) - feet)) - inches;
                 #region
-                if (xsd < 0.03125)
-                    xfrac = "";
-                else if (xsd < 0.09375)
-                    xfrac = "1/16";
-                else if (xsd < 0.15625)
-                    xfrac = "1/8";
-                else if (xsd < 0.21875)
-                    xfrac = "3/16";
-                else if (xsd < 0.28125)
-                    xfrac = "1/4";
-                else if (xsd < 0.34375)
-                    xfrac = "5/16";
-                else if (xsd < 0.40625)
-                    xfrac = "3/8";
-                else if (xsd < 0.46875)
-                    xfrac = "7/16";
-                else if (xsd < 0.53125)
-                    xfrac = "1/2";
-                else if (xsd < 0.59375)
-                    xfrac = "9/16";
-                else if (xsd < 0.65625)
-                    xfrac = "5/8";
-                else if (xsd < 0.71875)
-                    xfrac = "11/16";
-                else if (xsd < 0.78125)
-                    xfrac = "3/4";
-                else if (xsd < 0.84375)
-                    xfrac = "13/16";
-                else if (xsd < 0.90625)
-                    xfrac = "7/8";
-                else if (xsd < 0.96875)
-                    xfrac = "15/16";
+                if (inchFraction < 0.03125)
+                    fraction = "";
+                else if (inchFraction < 0.09375)
+                    fraction = "1/16";
+                else if (inchFraction < 0.15625)
+                    fraction = "1/8";
+                else if (inchFraction < 0.21875)
+                    fraction = "3/16";
+                else if (inchFraction < 0.28125)
+                    fraction = "1/4";
+                else if (inchFraction < 0.34375)
+                    fraction = "5/16";
+                else if (inchFraction < 0.40625)
+                    fraction = "3/8";
+                else if (inchFraction < 0.46875)
+                    fraction = "7/16";
+                else if (inchFraction < 0.53125)
+                    fraction = "1/2";
+                else if (inchFraction < 0.59375)
+                    fraction = "9/16";
+                else if (inchFraction < 0.65625)
+                    fraction = "5/8";
+                else if (inchFraction < 0.71875)
+                    fraction = "11/16";
+                else if (inchFraction < 0.78125)
+                    fraction = "3/4";
+                else if (inchFraction < 0.84375)
+                    fraction = "13/16";
+                else if (inchFraction < 0.90625)
+                    fraction = "7/8";
+                else if (inchFraction < 0.96875)
+                    fraction = "15/16";
                 else
                 {
-                    xfrac = "";
+                    fraction = "";
                     // A remainder of 31/32 or more rounds up to the next whole inch, and 12 inches
                     // carry into the next foot.
-                    inxsd += 1;
-                    if (inxsd == 12)
+                    inches += 1;
+                    if (inches == 12)
                     {
-                        inxsd = 0;
-                        wpxdia += 1;
+                        inches = 0;
+                        feet += 1;
                     }
                 }
                 #endregion
-                if (wpxdia == 0 && inxsd == 0 && string.IsNullOrEmpty(xfrac)) return "0\"";
+                if (feet == 0 && inches == 0 && string.IsNullOrEmpty(fraction)) return "0\"";
                 // The one minus sign of a negative value.
                 if (val < 0.0)
-                    ostring = ostring + "-";
-                if (wpxdia != 0)
+                    result = result + "-";
+                if (feet != 0)
                 {
-                    ostring = ostring + wpxdia.ToString("D");
-                    if (useTicks) ostring += "'";
+                    result = result + feet.ToString("D");
+                    if (useTicks) result += "'";
                 }
-                if (wpxdia != 0)
-                    ostring = ostring + "-";
-                if (inxsd == 0)
-                    ostring = ostring + "0";
+                if (feet != 0)
+                    result = result + "-";
+                if (inches == 0)
+                    result = result + "0";
                 else
-                    ostring = ostring + inxsd.ToString("D");
-                if (!string.IsNullOrEmpty(xfrac))
+                    result = result + inches.ToString("D");
+                if (!string.IsNullOrEmpty(fraction))
                 {
-                    if (wpxdia != 0 || inxsd != 0)
-                        ostring = ostring + " ";
+                    if (feet != 0 || inches != 0)
+                        result = result + " ";
                     // A trailing space follows every fraction, so callers see "2 1/2 " rather than
                     // "2 1/2".
-                    ostring = ostring + xfrac + " "; //done this way so a null is not returned if we build a string from emtpy strings
+                    result = result + fraction + " "; //done this way so a null is not returned if we build a string from emtpy strings
                 }
-                if (useTicks && !string.IsNullOrEmpty(xfrac))
-                    ostring = ostring + "\"";
-                return ostring;
+                if (useTicks && !string.IsNullOrEmpty(fraction))
+                    result = result + "\"";
+                return result;
             }
             catch (Exception)
             {
