@@ -70,7 +70,6 @@ namespace BridgeGroup
         public TagSet GetTagSet(Application oMSApp, string s)
         {
             TagSets oTS = null;
-            TagSet tagSet = null;
             try
             {
                 oTS = oMSApp.ActiveDesignFile.TagSets;
@@ -89,7 +88,7 @@ namespace BridgeGroup
             }
             catch { }
 
-            return tagSet;
+            return null;
         }
 
         public void AddTagDefinition(TagSet ts)

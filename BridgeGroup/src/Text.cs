@@ -125,10 +125,6 @@ namespace BridgeGroup
                 System.Console.WriteLine("EXCEPTION - DRAW TEXT LINE: " + ex.Message);
             }
         }
-        private Application ms
-        {
-            get { return microstation; }
-        }
         /// <summary>
         /// Uses whatever font, color and level are already active and always justifies
         /// right-center.
@@ -142,7 +138,7 @@ namespace BridgeGroup
             TextNodeElement t = microstation.CreateTextNodeElement1(null, ref point, microstation.Matrix3dIdentity());
             t.AddTextLine(label);
             t.Redraw(MsdDrawingMode.msdDrawingModeNormal);
-            ms.ActiveModelReference.AddElement(t);
+            microstation.ActiveModelReference.AddElement(t);
             t.Rewrite();
         }
         public Text(Application microstation)

@@ -57,7 +57,7 @@ namespace CyviNia
                     dgv.Rows.RemoveAt(i);
                     // After removal Count has shrunk by one, so i == Count, or i being the new-row
                     // placeholder's index, means the row was last and is reinserted where it was.
-                    int new_i = Convert.ToInt32((i == dgv.Rows.Count || i == dgv.NewRowIndex) ? i : i + 1);
+                    int new_i = (i == dgv.Rows.Count || i == dgv.NewRowIndex) ? i : i + 1;
 
                     for (int j = 0; j < row_to_move.Cells.Count; j++)
                     {
@@ -90,7 +90,7 @@ namespace CyviNia
                     dgv.Rows.RemoveAt(i);
                     // Row 0 is reinserted at index 0, so moving the top row up changes nothing
                     // visible.
-                    int new_i = Convert.ToInt32((i == 0) ? 0 : i - 1);
+                    int new_i = (i == 0) ? 0 : i - 1;
 
                     for (int j = 0; j < row_to_move.Cells.Count; j++)
                     {

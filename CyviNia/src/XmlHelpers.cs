@@ -429,8 +429,7 @@ namespace CyviNia
             string innertext = "";
             try
             {
-                XmlNode node = null;
-                node = xmldoc.SelectSingleNode(xpath);
+                XmlNode node = xmldoc.SelectSingleNode(xpath);
                 if (node == null)
                 {
                     return "";
@@ -446,8 +445,7 @@ namespace CyviNia
             string innertext = "";
             try
             {
-                XmlNode node = null;
-                node = parentNode.SelectSingleNode(xpath);
+                XmlNode node = parentNode.SelectSingleNode(xpath);
                 if (node == null)
                 {
                     return "";
@@ -465,8 +463,7 @@ namespace CyviNia
         {
             try
             {
-                XmlNode node = null;
-                node = xmldoc.SelectSingleNode(xpath);
+                XmlNode node = xmldoc.SelectSingleNode(xpath);
                 if (node == null)
                 {
                     return;
@@ -538,14 +535,12 @@ namespace CyviNia
             string att_value = "";
             try
             {
-                XmlNode node = null;
-                node = xmldoc.SelectSingleNode(xpath);
+                XmlNode node = xmldoc.SelectSingleNode(xpath);
                 if (node == null)
                 {
                     return "";
                 }
-                XmlAttribute att = null;
-                att = node.Attributes[attribute_name];
+                XmlAttribute att = node.Attributes[attribute_name];
                 if (att == null)
                 {
                     return "";
@@ -561,14 +556,12 @@ namespace CyviNia
             string att_value = "";
             try
             {
-                XmlNode node = null;
-                node = parentNode.SelectSingleNode(xpath);
+                XmlNode node = parentNode.SelectSingleNode(xpath);
                 if (node == null)
                 {
                     return "";
                 }
-                XmlAttribute att = null;
-                att = node.Attributes[attribute_name];
+                XmlAttribute att = node.Attributes[attribute_name];
                 if (att == null)
                 {
                     return "";
@@ -591,14 +584,12 @@ namespace CyviNia
         {
             try
             {
-                XmlNode node = null;
-                node = xmldoc.SelectSingleNode(xpath);
+                XmlNode node = xmldoc.SelectSingleNode(xpath);
                 if (node == null)
                 {
                     return;
                 }
-                XmlAttribute att = null;
-                att = node.Attributes[attribute_name];
+                XmlAttribute att = node.Attributes[attribute_name];
                 if (att == null)
                 {
                     return;
@@ -612,14 +603,12 @@ namespace CyviNia
         {
             try
             {
-                XmlNode node = null;
-                node = parentNode.SelectSingleNode(xpath);
+                XmlNode node = parentNode.SelectSingleNode(xpath);
                 if (node == null)
                 {
                     return;
                 }
-                XmlAttribute att = null;
-                att = node.Attributes[attribute_name];
+                XmlAttribute att = node.Attributes[attribute_name];
                 if (att == null)
                 {
                     return;
